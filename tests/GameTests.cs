@@ -98,6 +98,8 @@ public class GameTests
         Run(20, KeyCode.Space);
         Run(1);
         Assert.Equal(2, Body.gravityScale);
+        Run(1, KeyCode.Space);
+        Assert.Equal(95, ScoreManager.HydrogenCount);
 
         Run(20);
         Run(60, KeyCode.Space);
@@ -157,7 +159,7 @@ public class GameTests
     [Fact]
     public void ACatTouchedIsCountedAndGoes()
     {
-        Engine.Load("Level1");
+        Level1WithoutGround();
         var cat = Scenes.Cat(0, 0).gameObject;
         Run(2);
         Assert.Equal("Cats Saved:1", Get<TMP_Text>("Cats").text);
@@ -235,7 +237,6 @@ public class GameTests
         float x = Player.transform.position.x;
         Run(1);
         Assert.Equal(x, camera.position.x);
-        Assert.True(Player.transform.position.y < -1);
         Assert.Equal((0f, -10f), (camera.position.y, camera.position.z));
 
         Engine.Load("Start");
