@@ -52,8 +52,8 @@ namespace UnityEngine
             foreach (var rb in live.Select(o => o.GetComponent<Rigidbody2D>()).Where(rb => rb != null))
             {
                 rb.velocity.y -= 9.81f * rb.gravityScale * Time.deltaTime;
-                var p = rb.transform.position;
-                rb.transform.position = new Vector3(p.x + rb.velocity.x * Time.deltaTime, p.y + rb.velocity.y * Time.deltaTime, p.z);
+                rb.transform.position.x += rb.velocity.x * Time.deltaTime;
+                rb.transform.position.y += rb.velocity.y * Time.deltaTime;
             }
             var cs = live.Select(o => o.GetComponent<Collider2D>()).Where(c => c != null && c.enabled).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
