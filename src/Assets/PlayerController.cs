@@ -182,7 +182,7 @@ public class PlayerController : MonoBehaviour
             rb.gravityScale = 0;
             Debug.Log("into building");
             isInvincible = true;
-            StartCoroutine(FlashRoutin());
+            StartCoroutine(FlashRoutine());
             Invoke("EndKnockback", knockbackDuration);
             StartCoroutine(EndInvincibility());
         }
@@ -197,11 +197,11 @@ public class PlayerController : MonoBehaviour
     private IEnumerator EndInvincibility()
     {
         yield return new WaitForSeconds(invincibilityDuration);
-        StopCoroutine(FlashRoutin());
+        StopCoroutine(FlashRoutine());
         isInvincible = false;
     }
 
-    private IEnumerator FlashRoutin()
+    private IEnumerator FlashRoutine()
     {
         while (isInvincible)
         {
