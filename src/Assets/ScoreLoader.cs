@@ -5,20 +5,20 @@ using UnityEngine.SceneManagement;
 public class ScoreLoader : MonoBehaviour
 {
     public TMP_Text catText;
-    private int myVariableValue;
+    private int catsSaved;
     public AudioSource audioSource1;
 
     void Start()
     {
         // Retrieve the value from PlayerPrefs
-        myVariableValue = PlayerPrefs.GetInt("CatSaved");
+        catsSaved = PlayerPrefs.GetInt("CatSaved");
         audioSource1.Play();
 
     }
 
     void Update()
     {
-        catText.text = "Cats Saved:" + myVariableValue.ToString() + "\n Well Done!";
+        catText.text = "Cats Saved:" + catsSaved.ToString() + "\n Well Done!";
         if (Input.GetKey(KeyCode.Q))
         {
             Application.Quit();
